@@ -576,7 +576,7 @@ public class APICalls : MonoBehaviour {
 			int countBooster3 = TextTool.CountStringOccurrences( URLResult, "KALAMANSI" );
 			int totalBooster3 = countBooster3 + PlayerPrefs.GetInt ("Boost3");
 			if (countBooster3 > 0) {
-				PlayerPrefs.SetInt ("pp_Boosters3Left", totalBooster3);
+				PlayerPrefs.SetInt ("Boost3", totalBooster3);
 			}
 			Debug.Log("TOTAL COUNT OF LIFE BONUS: " + countLife);
 			int count10K = TextTool.CountStringOccurrences( URLResult, "10000" );

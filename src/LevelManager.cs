@@ -889,6 +889,7 @@ public class LevelManager : MonoBehaviour
             item5.transform.localPosition = new Vector3(0f, 0f, -0.01f);
             item.GetComponent<Square>().block.Add(item5);
             item.GetComponent<Square>().type = SquareTypes.BLOCK;
+            TargetBlocks++;
             CreateObstacles(col, row, item, SquareTypes.NONE);
         }
 

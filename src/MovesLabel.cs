@@ -6,8 +6,8 @@ public class MovesLabel : MonoBehaviour {
 
 	// Use this for initialization
 	void OnEnable () {
-		// Jumps limits use sprites[0], and every other limit type uses sprites[1].
-		if (LevelManager.THIS.limitType == LimitType.Jumps)
+		// MOVES limits use sprites[0], and every other limit type uses sprites[1].
+		if (LevelManager.THIS.limitType == LIMIT.MOVES)
 			GetComponent<UnityEngine.UI.Image> ().sprite = sprites [0];
 		else {
 			GetComponent<UnityEngine.UI.Image> ().sprite = sprites [1];
