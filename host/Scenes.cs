@@ -357,7 +357,7 @@ public static class Scenes
 
     static GameObject Camera()
     {
-        GameObject camera = Make("Main Camera");
+        GameObject camera = Make("MainCamera");
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 0, -10);
         camera.AddComponent<Camera>();

@@ -44,7 +44,11 @@ namespace UnityEngine
             return go;
         }
 
-        public static void Start(int scene) { Load(scene); }
+        public static void Start(int scene)
+        {
+            pendingScene = -1;
+            Load(scene);
+        }
 
         internal static void RequestLoad(int index, AsyncOperation op = null)
         {
