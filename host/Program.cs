@@ -27,7 +27,14 @@ public static class Program
         }) { IsBackground = true }.Start();
         while (!lines.IsCompleted)
         {
-            if (lines.TryTake(out string line) && !Commands.Run(line)) break;
+            try
+            {
+                if (lines.TryTake(out string line) && !Commands.Run(line)) break;
+            }
+            catch (TargetInvocationException e)
+            {
+                UnityEngine.Debug.LogException(e.InnerException);
+            }
             Commands.Frame();
         }
         Player.Quit();
@@ -170,8 +177,11 @@ public static class Commands
             string childPath = path + "/" + child.name;
             Text label = child.GetComponent<Text>();
             InputField field = child.GetComponent<InputField>();
+            Image image = child.GetComponent<Image>();
             if (label != null && label.enabled && label.text != string.Empty) text.AppendLine(childPath + ": " + label.text.Replace("\n", " "));
             else if (field != null) text.AppendLine(childPath + ": [" + field.text + "]");
+            else if (image != null && (image.sprite != null || image.color != Color.white))
+                text.AppendLine(childPath + ": image" + (image.sprite == null ? string.Empty : " " + image.sprite.name) + (image.color == Color.yellow ? " highlighted" : string.Empty));
             else if (child.parent.parent == null) text.AppendLine(childPath);
             ShowUi(child, childPath, text);
         }
@@ -213,21 +223,20 @@ public static class Commands
             }
             text.AppendLine(line.ToString());
         }
-        if (AI.THIS.tipItem != null)
+        if (AI.THIS.tipItem != null && lm.gameStatus == GameState.Playing)
             text.AppendFormat("hint: {0} {1} {2}\n", AI.THIS.tipItem.square.col, AI.THIS.tipItem.square.row, AI.THIS.tipDirection.x != 0 ? "right" : "down");
     }
 
     static string Targets(LevelManager lm)
     {
-        List<string> parts = new List<string>();
+        string text = "target: score " + lm.star1;
         for (int i = 0; i < 4; i++)
         {
             if (lm.target == Target.COLLECT && lm.collectItems[i] != CollectItems.None)
-                parts.Add(lm.ingrCountTarget[i] + " " + Scenes.ColorNames[(int)lm.collectItems[i] - 1]);
+                text += ", collect " + lm.ingrCountTarget[i] + " " + Scenes.ColorNames[(int)lm.collectItems[i] - 1];
             if (lm.target == Target.INGREDIENT && lm.ingrTarget[i] != Ingredients.None)
-                parts.Add(lm.ingrCountTarget[i] + " I" + (int)lm.ingrTarget[i]);
+                text += ", bring down " + lm.ingrCountTarget[i] + " I" + (int)lm.ingrTarget[i];
         }
-        if (lm.target == Target.BLOCKS) parts.Add(lm.TargetBlocks + " blocks");
-        return "target: score " + lm.star1 + (parts.Count > 0 ? ", collect " + string.Join(", ", parts) : string.Empty);
+        return lm.target == Target.BLOCKS ? text + ", clear " + lm.TargetBlocks + " blocks" : text;
     }
 }
