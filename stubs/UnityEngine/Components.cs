@@ -25,12 +25,11 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
         public Vector2 size = new Vector2(1f, 1f);
 
         internal bool Contains(Vector2 point)
         {
-            Vector3 center = transform.position + (Vector3)offset;
+            Vector3 center = transform.position;
             return Math.Abs(point.x - center.x) <= size.x / 2 && Math.Abs(point.y - center.y) <= size.y / 2;
         }
     }
@@ -92,7 +91,6 @@ namespace UnityEngine
         AnimationClip current;
         float clipTime;
 
-        public bool isPlaying { get { return current != null; } }
         public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
 
         public bool Play(string animation)
@@ -128,7 +126,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { lastTrigger = name; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
         public void StopPlayback() { playbackStopped = true; }
     }
 

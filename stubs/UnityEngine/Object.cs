@@ -35,17 +35,11 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original is Component c ? c.gameObject : (GameObject)original;
-            GameObject copy = Copier.Copy(source);
+            GameObject copy = Copier.Copy((GameObject)original);
             copy.transform.localPosition = position;
             copy.transform.rotation = rotation;
             Player.Refresh(copy);
-            return original is Component ? copy.GetComponent(original.GetType()) : copy;
-        }
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            Transform t = original is Component c ? c.transform : ((GameObject)(Object)original).transform;
-            return (T)Instantiate(original, t.position, t.rotation);
+            return copy;
         }
     }
 
@@ -54,12 +48,9 @@ namespace UnityEngine
         internal GameObject owner;
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -77,7 +68,6 @@ namespace UnityEngine
                 if (owner != null && owner.live && awoken) Player.SetEnabled(this, value);
             }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && owner.activeInHierarchy; } }
         internal virtual void Tick() { }
     }
 
@@ -85,7 +75,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { Player.StopCoroutine(this, routine); }
-        public void StopAllCoroutines() { Player.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { Player.Invoke(this, methodName, time); }
         public static void print(object message) { Debug.Log(message); }
     }

@@ -343,6 +343,5 @@ namespace UnityEngine
             Player.RequestLoad(Player.SceneIndex(name), op);
             return op;
         }
-        public static int loadedLevel { get { return Player.LoadedLevel; } }
     }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
     public class WWW
     {
         volatile bool done;
-        public string url { get; private set; }
+        readonly string url;
         public string text { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return done; } }
