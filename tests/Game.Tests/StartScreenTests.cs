@@ -48,11 +48,15 @@ public class StartScreenTests
     }
 
     [Fact]
-    public void HowToPlayAndAboutOpenAndClose()
+    public void HowToPlayWithItsPagesAndAboutOpenAndClose()
     {
         Play.Start(0);
         Play.Do("call PanelScript PanelScript.ShowMechanics true");
         Assert.True(Play.Shown("CanvasGlobal/Mechanics"));
+        Play.Do("call CanvasGlobal/Mechanics Tutorial.Next", "call CanvasGlobal/Mechanics Tutorial.Next", "call CanvasGlobal/Mechanics Tutorial.Next");
+        Assert.Equal("howto2", Play.Find("CanvasGlobal/Mechanics/Page").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Play.Do("call CanvasGlobal/Mechanics Tutorial.Back");
+        Assert.Equal("howto1", Play.Find("CanvasGlobal/Mechanics/Page").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Play.Do("call PanelScript PanelScript.CloseMechanics", "call PanelScript PanelScript.ShowAbout");
         Assert.False(Play.Shown("CanvasGlobal/Mechanics"));
         Assert.True(Play.Shown("CanvasGlobal/About"));
