@@ -23,8 +23,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(source.name) { tag = source.tag, activeFlag = source.activeFlag };
-            Player.RemoveRoot(go);
+            GameObject go = new GameObject(source.name, false) { tag = source.tag, activeFlag = source.activeFlag };
             map[source] = go;
             map[source.transform] = go.transform;
             go.transform.localPosition = source.transform.localPosition;

@@ -82,15 +82,20 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeFlag = true, live, keep, asset;
+        internal bool activeFlag = true, live, keep;
         public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name)
+        public GameObject(string name) : this(name, true) { }
+
+        // A new object is a root of the scene, live at once; a copy in the making is not yet.
+        internal GameObject(string name, bool inScene)
         {
             this.name = name;
             Attach(new Transform());
+            if (!inScene) return;
             Player.AddRoot(this);
+            Player.Refresh(this);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }

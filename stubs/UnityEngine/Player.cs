@@ -40,7 +40,7 @@ namespace UnityEngine
         public static GameObject MakeAsset(GameObject go)
         {
             RemoveRoot(go);
-            go.asset = true;
+            go.live = false;
             return go;
         }
 
