@@ -120,10 +120,10 @@ public static class Commands
 
     static Vector3 Point(int col, int row)
     {
-        LevelManager lm = LevelManager.THIS;
-        bool board = lm != null && lm.GameField.gameObject.activeInHierarchy;
-        return board ? lm.GetSquare(col, row).transform.position : new Vector3(col, row);
+        return OnBoard ? LevelManager.THIS.GetSquare(col, row).transform.position : new Vector3(col, row);
     }
+
+    static bool OnBoard { get { return LevelManager.THIS != null && LevelManager.THIS.GameField.gameObject.activeInHierarchy; } }
 
     static void Drag(int col, int row, string direction)
     {
@@ -164,8 +164,7 @@ public static class Commands
             if (root.name.StartsWith("Canvas") || root.name == "Level" || root.name == "GUIEvents") ShowUi(root.transform, root.name, text);
             if (root.name == "LevelsMap") ShowMap(root, text);
         }
-        LevelManager lm = LevelManager.THIS;
-        if (lm != null && lm.GameField.gameObject.activeInHierarchy) ShowBoard(lm, text);
+        if (OnBoard) ShowBoard(LevelManager.THIS, text);
         return text.ToString();
     }
 

@@ -47,10 +47,14 @@ public class Item : MonoBehaviour {
 					StartCoroutine (Switching (neighbour.item));
 			}
 		}
-		if (falling) {
-			transform.position = Vector3.MoveTowards (transform.position, square.transform.position, fallSpeed * Time.deltaTime);
-			falling = transform.position != square.transform.position;
-		}
+		if (falling)
+			falling = !StepToSquare ();
+	}
+
+	// Moves a step toward the square; true once there.
+	bool StepToSquare () {
+		transform.position = Vector3.MoveTowards (transform.position, square.transform.position, fallSpeed * Time.deltaTime);
+		return transform.position == square.transform.position;
 	}
 
 	/// <summary>
@@ -85,11 +89,8 @@ public class Item : MonoBehaviour {
 	}
 
 	IEnumerator MoveToSquares (Item other) {
-		while (transform.position != square.transform.position || other.transform.position != other.square.transform.position) {
-			transform.position = Vector3.MoveTowards (transform.position, square.transform.position, fallSpeed * Time.deltaTime);
-			other.transform.position = Vector3.MoveTowards (other.transform.position, other.square.transform.position, fallSpeed * Time.deltaTime);
+		while (!(StepToSquare () & other.StepToSquare ()))
 			yield return null;
-		}
 	}
 
 	/// <summary>
@@ -191,8 +192,7 @@ public class Item : MonoBehaviour {
 	/// True when the first square below, past holes, is empty and could take this item.
 	/// </summary>
 	public bool GetNearEmptySquares () {
-		Square below = square.Below ();
-		return !square.IsWired () && below != null && below.CanGoInto () && below.item == null;
+		return square.FallTarget () != null;
 	}
 
 	public void StartIdleAnim () {

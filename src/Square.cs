@@ -63,6 +63,7 @@ public class Square : MonoBehaviour {
 			item.StartFalling ();
 	}
 
+	// Counted over the squares: a new board's items are not active yet, so FindGameObjectsWithTag misses them.
 	int NeededIngredient () {
 		LevelManager lm = LevelManager.THIS;
 		for (int j = 0; j < 4; j++) {
@@ -134,23 +135,22 @@ public class Square : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The first square below that is not a hole, or null at the bottom.
+	/// The empty square, past holes, that the item here would drop into, or null: at the bottom, above
+	/// a solid block or an item, or for a wired item.
 	/// </summary>
-	public Square Below () {
+	public Square FallTarget () {
 		Square below = Neighbour (0, 1);
 		while (below != null && below.IsNone ())
 			below = below.Neighbour (0, 1);
-		return below;
+		return !IsWired () && below != null && below.CanGoInto () && below.item == null ? below : null;
 	}
 
 	/// <summary>
-	/// The item here drops into the first square below that can take it, past holes; a wired item stays.
+	/// The item here drops into the first square below that can take it.
 	/// </summary>
 	public void FallOut () {
-		if (item == null || IsWired ())
-			return;
-		Square below = Below ();
-		if (below != null && below.CanGoInto () && below.item == null) {
+		Square below = FallTarget ();
+		if (item != null && below != null) {
 			below.item = item;
 			item.square = below;
 			item = null;
