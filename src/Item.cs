@@ -189,10 +189,22 @@ public class Item : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// True when the first square below, past holes, is empty and could take this item.
+	/// An item beside an empty square diagonally below, one that can take it and that nothing falls into
+	/// from above, moves into it, falls there and answers true. A wired item stays.
 	/// </summary>
 	public bool GetNearEmptySquares () {
-		return square.FallTarget () != null;
+		if (square.IsWired ())
+			return false;
+		foreach (Square near in new Square[] { square.Neighbour (-1, 1), square.Neighbour (1, 1) }) {
+			if (near != null && near.CanGoInto () && near.item == null && near.IsHaveSolidAbove ()) {
+				square.item = null;
+				square = near;
+				near.item = this;
+				StartFalling ();
+				return true;
+			}
+		}
+		return false;
 	}
 
 	public void StartIdleAnim () {

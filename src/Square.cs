@@ -82,7 +82,8 @@ public class Square : MonoBehaviour {
 
 	/// <summary>
 	/// The run of equal colors through this square, horizontal, vertical or both, when it is at least
-	/// matches long. Ingredients, and items that fall or go, never match. Each item returned is put into
+	/// matches long. Ingredients and items that go never match, nor do items that fall, except while
+	/// LevelManager.onlyFalling is set: then only falling items match. Each item returned is put into
 	/// countedSquares.
 	/// </summary>
 	public List<Item> FindMatchesAround (FindSeparating separating = FindSeparating.NONE, int matches = 3, Hashtable countedSquares = null) {
@@ -121,8 +122,8 @@ public class Square : MonoBehaviour {
 	}
 
 	static bool Matches (Item other, int color) {
-		return other != null && other.currentType == ItemsTypes.RED_ITEM && !other.destroying && !other.falling
-			&& (color < 0 || other.color == color);
+		return other != null && other.currentType == ItemsTypes.RED_ITEM && !other.destroying
+			&& other.falling == LevelManager.THIS.onlyFalling && (color < 0 || other.color == color);
 	}
 
 	/// <summary>

@@ -57,6 +57,33 @@ public class BoardRuleTests
     }
 
     [Fact]
+    public void ARunThatLandsWholeIsDestroyedAndScored()
+    {
+        Play.Level(1);
+        Play.OneMove(4);
+        Color(0, 2, 3);
+        Color(0, 5, 3);
+        Item[] run = { Play.Square(0, 2).item, Play.Square(0, 3).item, Play.Square(0, 5).item };
+        Play.Do("drag 3 4 left");
+        Play.Settled();
+        Assert.All(run, item => Assert.True(item == null));
+        Assert.True(LevelManager.Score >= 6 * LevelManager.THIS.scoreForItem);
+    }
+
+    [Fact]
+    public void ASquareUnderASolidBlockIsFilledAgainAfterItsItemIsMatched()
+    {
+        Play.Level(4);
+        Play.Paint((c, r) => (c + r) % 5);
+        Color(0, 4, 0);
+        Color(1, 6, 0);
+        Play.Do("drag 1 6 left");
+        Play.Settled();
+        Assert.Equal(SquareTypes.SOLIDBLOCK, Play.Square(0, 2).type);
+        Assert.All(Enumerable.Range(3, 6), row => Assert.NotNull(Play.Square(0, row).item));
+    }
+
+    [Fact]
     public void BoostersTwoAndThreeClearTheTappedColumnAndColor()
     {
         Play.Level(1);
