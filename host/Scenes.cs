@@ -69,7 +69,7 @@ public static class Scenes
 
         GameObject map = Make("CanvasMap");
         GameObject lifePanel = Make("Life_Pan", map.transform);
-        GameObject lives = Make("Lifes", lifePanel.transform);
+        GameObject lives = Make("Lifes", map.transform);
         lives.AddComponent<Text>();
         lives.AddComponent<LIFESAddCounter>();
         Global global = new Global(Make("SettingBtn", map.transform));
@@ -311,6 +311,7 @@ public static class Scenes
             global::Tutorial howTo = mechanics.gameObject.AddComponent<global::Tutorial>();
             howTo.sprites = Sprites("howto", 3);
             howTo.image = Make("Page", mechanics).AddComponent<Image>();
+            howTo.image.sprite = howTo.sprites[0];
             Panel.About_Panel = Label("About", Canvas, "ABOUT THE GAME");
             Panel.About_Panel.SetActive(false);
             Transform subscribe = NewPanel("Subscribe");

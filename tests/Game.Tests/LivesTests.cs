@@ -12,6 +12,9 @@ public class LivesTests
         Play.Do("call LevelsMap/Levels/Level01 MapLevel.Click", "call CanvasGlobal/MenuPlay AnimationManager.Play");
         Assert.True(Play.Shown("CanvasGlobal/LifeShop"));
         Assert.Equal(GameState.Map, LevelManager.THIS.gameStatus);
+        string timer = Play.Text("CanvasGlobal/LifeShop/Timer");
+        Commands.Wait(1.5f);
+        Assert.NotEqual(timer, Play.Text("CanvasGlobal/LifeShop/Timer"));
         Play.Do("call LifeShop LifeShop.close_panel");
         Assert.False(Play.Shown("CanvasGlobal/LifeShop"));
     }
@@ -22,14 +25,14 @@ public class LivesTests
         Play.Start(1);
         PlayerPrefs.SetInt("Lifes", 0);
         Commands.Wait(1.5f);
-        Assert.Matches("^15:5[789]$", Play.Text("CanvasMap/Life_Pan/Lifes"));
+        Assert.Matches("^15:5[789]$", Play.Text("CanvasMap/Lifes"));
         InitScript.Instance.TotalTimeForRestLifeHours = 1;
         Commands.Wait(0.1f);
-        Assert.Matches("^00:15:5[789]$", Play.Text("CanvasMap/Life_Pan/Lifes"));
+        Assert.Matches("^00:15:5[789]$", Play.Text("CanvasMap/Lifes"));
         InitScript.RestLifeTimer = 1.5f;
         Commands.Wait(1);
         Assert.Equal(1, PlayerPrefs.GetInt("Lifes"));
-        Assert.Equal("FULL", Play.Text("CanvasMap/Life_Pan/Lifes"));
+        Assert.Equal("FULL", Play.Text("CanvasMap/Lifes"));
     }
 
     [Fact]
@@ -42,7 +45,7 @@ public class LivesTests
         Player.Start(1);
         Commands.Wait(0.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("Lifes"));
-        Assert.Equal("FULL", Play.Text("CanvasMap/Life_Pan/Lifes"));
+        Assert.Equal("FULL", Play.Text("CanvasMap/Lifes"));
     }
 
     [Fact]

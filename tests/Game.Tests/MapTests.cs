@@ -12,7 +12,7 @@ public class MapTests
         Assert.Equal(1, PlayerPrefs.GetInt("Boost1") * PlayerPrefs.GetInt("Boost2") * PlayerPrefs.GetInt("Boost3"));
         Assert.Equal(InitScript.Instance.FirstGems, PlayerPrefs.GetInt("Gems"));
         Assert.Equal(1, PlayerPrefs.GetInt("snd"));
-        Assert.Equal("FULL", Play.Text("CanvasMap/Life_Pan/Lifes"));
+        Assert.Equal("FULL", Play.Text("CanvasMap/Lifes"));
         Assert.Equal("7", Play.Text("LevelsMap/Levels/Level07/Label/Number"));
     }
 

@@ -53,6 +53,7 @@ public class StartScreenTests
         Play.Start(0);
         Play.Do("call PanelScript PanelScript.ShowMechanics true");
         Assert.True(Play.Shown("CanvasGlobal/Mechanics"));
+        Assert.Equal("howto0", Play.Find("CanvasGlobal/Mechanics/Page").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Play.Do("call CanvasGlobal/Mechanics Tutorial.Next", "call CanvasGlobal/Mechanics Tutorial.Next", "call CanvasGlobal/Mechanics Tutorial.Next");
         Assert.Equal("howto2", Play.Find("CanvasGlobal/Mechanics/Page").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Play.Do("call CanvasGlobal/Mechanics Tutorial.Back");
