@@ -20,7 +20,7 @@ public class App42_Storage : MonoBehaviour {
 	[SerializeField]
 	private float speed;
 
-	const string CloudUrl = "http://cloud.player-storage.example/";
+	public const string CloudUrl = "http://cloud.player-storage.example/";
 
 	public void StartDownloadAnimation()
 	{

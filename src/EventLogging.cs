@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class EventLogging : MonoBehaviour {
 
-	const string BatchUrl = "http://cloud.player-storage.example/events/batch?logs=";
+	const string BatchUrl = App42_Storage.CloudUrl + "events/batch?logs=";
 
 	/// <summary>
 	/// Sends all stored events in one batch, when there are any; the store is emptied once the cloud has them.

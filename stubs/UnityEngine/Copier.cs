@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         internal static GameObject Copy(GameObject source)
         {
-            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(source, null, map);
             copy.name = source.name + "(Clone)";
             Player.AddRoot(copy);
@@ -66,13 +66,6 @@ namespace UnityEngine
                 return copy;
             }
             return value;
-        }
-
-        class ReferenceComparer : IEqualityComparer<Object>
-        {
-            internal static readonly ReferenceComparer Instance = new ReferenceComparer();
-            public bool Equals(Object a, Object b) { return ReferenceEquals(a, b); }
-            public int GetHashCode(Object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
         }
     }
 }
