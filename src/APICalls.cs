@@ -39,6 +39,7 @@ public class APICalls : MonoBehaviour {
 	private bool CodeSuccessValidate = false;
 
 	public string strVerificationCode;
+	private string strMobileToVerify;
 	public bool isChecking = false;
 	public string btnEvent = "Register";
 	internal string whos = string.Empty;
@@ -145,7 +146,7 @@ public class APICalls : MonoBehaviour {
 		whos ="register";
 		ValidateRegistrationInput ();
 		if (InputISValid == true) {
-			string siteaboutTM = "http://gw.sms-gateway.example/Registration.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
+			string siteaboutTM = "https://gw.sms-gateway.example/Registration.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
 			typeOfResendingCode = "registration";
 
 			WWW www = new WWW (siteaboutTM);
@@ -158,7 +159,7 @@ public class APICalls : MonoBehaviour {
 		whos = "forgot";
 		ValidateRegistrationInput ();
 		if (InputISValid == true) {
-			string siteaboutTM = "http://gw.sms-gateway.example/ForgotPassword.php?appCode=" + AppName + "&msisdn=" + txtMobileF.text + "&password=" + WWW.EscapeURL (txtPasswordF.text);
+			string siteaboutTM = "https://gw.sms-gateway.example/ForgotPassword.php?appCode=" + AppName + "&msisdn=" + txtMobileF.text + "&password=" + WWW.EscapeURL (txtPasswordF.text);
 			typeOfResendingCode = "forgot_password";
 
 			WWW www = new WWW (siteaboutTM);
@@ -180,17 +181,18 @@ public class APICalls : MonoBehaviour {
 			Debug.Log (btnEvent);
 		
 		if (btnEvent == "Register") {
+			whos = "register";
 			ValidateRegistrationInput ();
 			if (InputISValid == true) {
 					if (ChangePassword == "True") {
-						string siteaboutTM = "http://gw.sms-gateway.example/ForgotPassword.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
+						string siteaboutTM = "https://gw.sms-gateway.example/ForgotPassword.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
 						typeOfResendingCode = "forgot_password";
 
 						WWW www = new WWW (siteaboutTM);
 						StartCoroutine (WaitForRegistration (www));
 						Debug.Log ("ChangePassword:" + AppName + " " + txtMobile.text);
 					} else {
-						string siteaboutTM = "http://gw.sms-gateway.example/Registration.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
+						string siteaboutTM = "https://gw.sms-gateway.example/Registration.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
 						typeOfResendingCode = "registration";
 
 						WWW www = new WWW (siteaboutTM);
@@ -236,9 +238,11 @@ public class APICalls : MonoBehaviour {
 				TextPrompt.SetActive (true);
 				txtValidationPrompt.text = "Invalid Mobile Number";
 				txtValidationPromptForgot.text = "Invalid Mobile Number";
+				DataLoadingPanel.SetActive (false);
+				LevelsMap._instance.ScrollingEnabled = true;
 				yield break;
 			}
-			Dictionary<string, object> WebReply = Json.Deserialize(www.text) as Dictionary<string, object>;
+			Dictionary<string, object> WebReply = Json.Deserialize(www.text) as Dictionary<string, object> ?? new Dictionary<string, object> { { "message", www.text } };
 			foreach (KeyValuePair<string, object> p2 in WebReply) {
 				Debug.Log (p2.Key + ": " + p2.Value);
 				if (p2.Key == "verificationToken") {
@@ -248,6 +252,7 @@ public class APICalls : MonoBehaviour {
 					EnterCodePanel.SetActive (true);
 					PlayerPrefs.SetInt ("isValidating", 1); //isValidating mode is 1 or ON ;-) hohoho
 					btnEvent = "validateCode";
+					strMobileToVerify = whos == "register" ? txtMobile.text : txtMobileF.text;
 					HideObjects ();
 					PlayerPrefs.SetString ("Registered", "true");
 					DataLoadingPanel.SetActive(false);
@@ -270,6 +275,7 @@ public class APICalls : MonoBehaviour {
 			} else {
 				txtValidationPrompt.text = www.error;
 				txtValidationPromptForgot.text = www.error;
+				loadingOKBtn.SetActive (true);
 			}
 		}
 		LevelsMap._instance.ScrollingEnabled = true;
@@ -292,7 +298,7 @@ public class APICalls : MonoBehaviour {
 		yield return www;  
 		if (www.error == null) {
 			Debug.Log ("WWW Ok!: " + www.text);
-			Dictionary<string, object> WebReplyOnCode = Json.Deserialize(www.text) as Dictionary<string, object>;
+			Dictionary<string, object> WebReplyOnCode = Json.Deserialize(www.text) as Dictionary<string, object> ?? new Dictionary<string, object> { { "message", www.text } };
 			foreach (KeyValuePair<string, object> p2 in WebReplyOnCode) {
 				Debug.Log (p2.Key + ": " + p2.Value);
 				if (p2.Key == "Success") {
@@ -303,7 +309,7 @@ public class APICalls : MonoBehaviour {
 					SuccessfulRegistrationPanel.SetActive (true);
 					btnEvent = string.Empty;
 					ChangePassword = "False";
-					PlayerPrefs.SetString ("pp_PlayerMobile", txtMobile.text);
+					PlayerPrefs.SetString ("pp_PlayerMobile", strMobileToVerify);
 					PlayerPrefs.SetString ("Registered", "true");
 
 					DataLoadingPanel.SetActive(false);
@@ -322,6 +328,7 @@ public class APICalls : MonoBehaviour {
 				netError ();
 			} else {
 				txtValidationPrompt.text = www.error;
+				loadingOKBtn.SetActive (true);
 			}
 		}
 		LevelsMap._instance.ScrollingEnabled = true;
@@ -345,7 +352,7 @@ public class APICalls : MonoBehaviour {
 		yield return www;  
 		if (www.error == null) {
 			Debug.Log ("WWW Ok!: " + www.text);
-			Dictionary<string, object> WebReplyResendCode = Json.Deserialize(www.text) as Dictionary<string, object>;
+			Dictionary<string, object> WebReplyResendCode = Json.Deserialize(www.text) as Dictionary<string, object> ?? new Dictionary<string, object> { { "message", www.text } };
 			foreach (KeyValuePair<string, object> p2 in WebReplyResendCode) {
 				Debug.Log (p2.Key + ": " + p2.Value);
 				if (p2.Key == "resendSuccess") {
@@ -367,6 +374,7 @@ public class APICalls : MonoBehaviour {
 					netError ();
 			} else {
 				txtValidationPrompt.text = www.error;
+				loadingOKBtn.SetActive (true);
 			}
 		}
 		LevelsMap._instance.ScrollingEnabled = true;
@@ -457,7 +465,7 @@ public class APICalls : MonoBehaviour {
 
 
 	IEnumerator CheckForNets(){
-		float startTime = Time.timeSinceLevelLoad;
+		float startTime = Time.time;
 		while (Time.time < startTime + 10) {
 			StartDownloadAnimation ();
 			yield return new WaitForSeconds(0.1f);
@@ -601,10 +609,10 @@ public class APICalls : MonoBehaviour {
 				PlayerPrefs.SetInt ("Gems", total60KNow);
 			}
 			Debug.Log("TOTAL COUNT OF Gems Pulled: 60K   " + total60KNow);
-			LevelsMap._instance.ScrollingEnabled = true;
 
 			PlayerPrefs.Save ();
 		}
+		LevelsMap._instance.ScrollingEnabled = true;
 	}
 
 	public static class TextTool

@@ -180,6 +180,9 @@ public class Login : MonoBehaviour {
             {
 
                 txtPromptValidate.text = www.error;
+                callOnApp42_StorageScripts.ShowPullDataPanelExitBtn.SetActive(true);
+                SubmitBtnObject.GetComponent<Button>().interactable = true;
+                PrompForValidation.SetActive(true);
 
             }
           LevelsMap._instance.ScrollingEnabled = true;
@@ -284,6 +287,8 @@ public class Login : MonoBehaviour {
             {
 
                 txtPromptValidate.text = www.error;
+                callOnApp42_StorageScripts.ShowPullDataPanelExitBtn.SetActive(true);
+                SubmitBtnObject.GetComponent<Button>().interactable = true;
 
 
             }
@@ -345,7 +350,7 @@ public class Login : MonoBehaviour {
         {
             Debug.Log("WWW Ok!LOGIN");
 
-            var WebReply = Json.Deserialize(www.text) as Dictionary<string, object>;
+            var WebReply = Json.Deserialize(www.text) as Dictionary<string, object> ?? new Dictionary<string, object> { { "message", www.text } };
             foreach (KeyValuePair<string, object> item in WebReply)
             {
                 Debug.Log(item.Key);
@@ -414,6 +419,9 @@ public class Login : MonoBehaviour {
             {
 
                 txtPromptValidate.text = www.error;
+                callOnApp42_StorageScripts.ShowPullDataPanelExitBtn.SetActive(true);
+                SubmitBtnObject.GetComponent<Button>().interactable = true;
+                PrompForValidation.SetActive(true);
 
 
             }

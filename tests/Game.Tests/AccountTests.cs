@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Plugins.SmartLevelsMap.Scripts;
 using UnityEngine;
 using Xunit;
 
@@ -64,13 +65,14 @@ public class AccountTests
         Play.Start(1);
         Play.Do("call PanelScript PanelScript.ShowReg true");
         Form("Register_Panel", mobile, "secret1", "secret1");
-        Play.Do("call APICalls APICalls.SubmitRegister");
+        Play.Do("call APICalls APICalls.SubmitBtn");
         EnterCode(() => "000000");
         Assert.Equal("Invalid verification code", Prompt("CanvasGlobal/Reg_Confirm/Prompt"));
         Play.Do("call APICalls APICalls.ResendCode");
         Play.Until(() => Play.Text("CanvasGlobal/Reg_Confirm/Prompt") == "Resending Successful...");
         EnterCode(() => server.LastCode(mobile));
         Play.Until(() => Play.Shown("CanvasGlobal/Reg_Success"));
+        Assert.Equal(mobile, PlayerPrefs.GetString("pp_PlayerMobile"));
         Play.Do("call PanelScript PanelScript.CloseRegSuccess", "call PanelScript PanelScript.ShowReg true");
         Form("Register_Panel", mobile, "secret1", "secret1");
         Play.Do("call APICalls APICalls.SubmitRegister");
@@ -89,6 +91,7 @@ public class AccountTests
         Form("Register_Panel", mobile, password, retype);
         Play.Do("call APICalls APICalls.SubmitRegister");
         Assert.Equal(message, Prompt("CanvasGlobal/Register_Panel/Prompt"));
+        Assert.True(LevelsMap._instance.ScrollingEnabled);
         Play.Do("call APICalls APICalls.HideObjects", "call PanelScript PanelScript.openForgot");
         Form("forgot_Panel", mobile, password, retype);
         Play.Do("call APICalls APICalls.SubmitForgot");
@@ -130,6 +133,39 @@ public class AccountTests
         Play.Do("call PanelScript PanelScript.CloseLoginSuccess");
         Assert.Equal(1, PlayerPrefs.GetInt("pp_CurrentlyLogin"));
         Play.Until(() => server.SavedValues(mobile).StartsWith("3,778,"));
+    }
+
+    [Fact]
+    public void FailedAndUnreadableRepliesLeaveTheFormsUsable()
+    {
+        Play.Start(1);
+        Play.Answer(200, "<html>busy</html>");
+        Play.Do("call PanelScript PanelScript.ShowReg true");
+        Form("Register_Panel", "09171234567", "secret1", "secret1");
+        Play.Do("call APICalls APICalls.SubmitRegister");
+        Assert.Equal("<html>busy</html>", Prompt("CanvasGlobal/Register_Panel/Prompt"));
+        Assert.True(LevelsMap._instance.ScrollingEnabled);
+        Play.Answer(500, "down");
+        Play.Do("call APICalls APICalls.SubmitRegister");
+        Play.Until(() => Play.Find("CanvasGlobal/DataLoading/OK").activeSelf);
+        Play.Do("call APICalls APICalls.CheckForAppObjects");
+        Play.Until(() => LevelsMap._instance.ScrollingEnabled);
+        UnityEngine.UI.Button submit = Play.Find("CanvasGlobal/Login_Panel/SubmitBtn").GetComponent<UnityEngine.UI.Button>();
+        GameObject exit = Play.Find("CanvasGlobal/PullData/Exit");
+        Play.Do("type CanvasGlobal/Login_Panel/Mobile 09171234567", "type CanvasGlobal/Login_Panel/Password secret1");
+        foreach (string call in new[] { "SubmitBtn", "ValidateSubscription 09171234567", "ValidateSubscriptions 09171234567" })
+        {
+            Play.Do("call Login Login." + call);
+            Assert.False(exit.activeSelf || submit.interactable);
+            Play.Until(() => exit.activeSelf);
+            Assert.True(submit.interactable);
+            Assert.True(Play.Find("CanvasGlobal/Login_Panel/Prompt").activeSelf);
+            Assert.Equal("500 Internal Server Error", Play.Text("CanvasGlobal/Login_Panel/Prompt"));
+        }
+        Play.Answer(200, "<html>busy</html>");
+        Play.Do("call Login Login.SubmitBtn");
+        Assert.Equal("<html>busy</html>", Prompt("CanvasGlobal/Login_Panel/Prompt"));
+        Assert.True(submit.interactable);
     }
 
     [Theory]

@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using UnityEngine;
 using Xunit;
 
@@ -24,7 +26,7 @@ public static class Play
     {
         Player.Quit();
         PlayerPrefs.DeleteAll();
-        if (server != null) Proxy(server);
+        Proxy(server);
         Time.timeScale = 1;
         Player.Start(scene);
         Commands.Wait(0.1f);
@@ -91,6 +93,24 @@ public static class Play
         server = server ?? GatewayServer.Start("http://127.0.0.1:0").Urls.First();
         Proxy(server);
         return GatewayServer.State;
+    }
+
+    static int answerStatus;
+    static string answer, answerBody;
+
+    /// <summary>A server that answers every request with this status and body, as the game's proxy.</summary>
+    public static void Answer(int status, string body)
+    {
+        if (answer == null)
+        {
+            WebApplication app = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            app.Run(context => { context.Response.StatusCode = answerStatus; return context.Response.WriteAsync(answerBody); });
+            app.StartAsync().GetAwaiter().GetResult();
+            answer = app.Urls.First();
+        }
+        answerStatus = status;
+        answerBody = body;
+        Proxy(answer);
     }
 
     /// <summary>A proxy that refuses connections: no internet.</summary>
