@@ -25,7 +25,7 @@ public class InitScript : MonoBehaviour {
 	private static int Lifes;
 
 	/// <summary>
-	/// Lives are set to this on first launch and by RestoreLifes.
+	/// Lives are set to this on first launch.
 	/// </summary>
 	public int CapOfLife = 12;
 
@@ -322,8 +322,8 @@ public class InitScript : MonoBehaviour {
     
 	public void RestoreLifes()
     {
-	    lifes = CapOfLife ;
-	    PlayerPrefs.SetInt("Lifes" , PlayerPrefs.GetInt("Lifes")+1) ;
+	    lifes = PlayerPrefs.GetInt("Lifes")+1 ;
+	    PlayerPrefs.SetInt("Lifes" , lifes) ;
 	    PlayerPrefs.Save();
 	}
     
@@ -355,7 +355,7 @@ public class InitScript : MonoBehaviour {
 		// instead.
 		if (PlayerPrefs.GetInt ("Lifes") > 0) 
 		{
-			PlayerPrefs.SetInt ("Lifes", PlayerPrefs.GetInt ("Lifes") - 1);
+			PlayerPrefs.SetInt ("Lifes", PlayerPrefs.GetInt ("Lifes") - count);
 			PlayerPrefs.Save ();
 		} else 
 		{

@@ -34,9 +34,9 @@ public class LIFESAddCounter : MonoBehaviour
 
     bool CheckPassedTime()
     {
-        // With no usable saved exit time, the countdown counts from now, so it starts at zero
-        // elapsed.
-        if (InitScript.DateOfExit == string.Empty || InitScript.DateOfExit == new DateTime().ToString())
+        // With no usable saved exit time (none, the default one, or one this culture can't read), the
+        // countdown counts from now, so it starts at zero elapsed.
+        if (InitScript.DateOfExit == string.Empty || InitScript.DateOfExit == new DateTime().ToString() || !DateTime.TryParse(InitScript.DateOfExit, out _))
         {
             InitScript.DateOfExit = System.DateTime.Now.ToString();
         }

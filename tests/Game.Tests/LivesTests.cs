@@ -45,6 +45,7 @@ public class LivesTests
         Player.Start(1);
         Commands.Wait(0.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("Lifes"));
+        Assert.Equal(1, InitScript.lifes);
         Assert.Equal("FULL", Play.Text("CanvasMap/Lifes"));
     }
 
