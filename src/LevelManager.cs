@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Plugins.SmartLevelsMap.Scripts;
 using UnityEngine.UI;
 
@@ -43,9 +44,9 @@ public class LevelManager : MonoBehaviour
 
     private List<List<Item>> combinedItems = new List<List<Item>>();
     /// <summary>
-    /// Defaults to 81 squares for the 9x9 default; replaced when a level file has a SIZE line.
+    /// Defaults to 81 EMPTY squares for the 9x9 default; replaced when a level file has a SIZE line.
     /// </summary>
-    private SquareBlocks[] levelSquaresFile = new SquareBlocks[81];
+    private SquareBlocks[] levelSquaresFile = Enumerable.Range(0, 81).Select(i => new SquareBlocks { block = SquareTypes.EMPTY }).ToArray();
     public Transform GameField;
     public Vector2 firstSquarePosition;
     public Square[] squaresArray;
@@ -73,8 +74,8 @@ public class LevelManager : MonoBehaviour
     public int TargetBlocks{
         get { return targetBlocks; }
         set { 
-            if(targetBlocks<0)
-                targetBlocks = 0;
+            if(value<0)
+                value = 0;
             targetBlocks = value;
         }
 
@@ -279,6 +280,8 @@ public class LevelManager : MonoBehaviour
 
     }
 
+    IEnumerator timeTick;
+
     /// <summary>
     /// Order matters: GenerateLevel creates the squares that ReGenLevel fills with items.
     /// </summary>
@@ -288,8 +291,9 @@ public class LevelManager : MonoBehaviour
         ReGenLevel();
         if (limitType == LIMIT.TIME)
         {
-            StopCoroutine(TimeTick());
-            StartCoroutine(TimeTick());
+            if (timeTick != null) StopCoroutine(timeTick);
+            timeTick = TimeTick();
+            StartCoroutine(timeTick);
         }
 
         InitTargets();
@@ -432,6 +436,7 @@ public class LevelManager : MonoBehaviour
         ingrCountTarget[1] = 0;
         ingrCountTarget[2] = 0;
         ingrCountTarget[3] = 0;
+        initialTargetCount = new int[4];
 
         TargetBlocks = 0;
 

@@ -52,6 +52,21 @@ public class LevelTests
     }
 
     [Fact]
+    public void ALevelFileWithoutSizeLoadsAndTheNextLevelShowsOnlyItsOwnCollectSlots()
+    {
+        const string fourth = "Level/Canvas/Panel/TargetIngr/foodReq04_img";
+        string two = ((TextAsset)Resources.Load("Levels/2")).text;
+        Resources.Register("Levels/73", new TextAsset { text = two.Replace("SIZE 9/9\n", "").Replace("12/12", "5/5/5/5").Replace("ITEMS 1/2", "ITEMS 1/2/3/4") });
+        Play.Level(73);
+        Assert.All(Level.squaresArray, square => Assert.NotNull(square.item));
+        Assert.True(Play.Shown(fourth));
+        PlayerPrefs.SetInt("Level.001.StarsCount", 1);
+        Play.Do("call MainCamera LevelManager.onMap", "call LevelsMap/Levels/Level02 MapLevel.Click", "call CanvasGlobal/MenuPlay AnimationManager.Play");
+        Play.Until(() => Level.gameStatus == GameState.Playing);
+        Assert.False(Play.Shown(fourth));
+    }
+
+    [Fact]
     public void TutorialStopsTheGameUntilFourTapsAndIngredientsCountAtTheBottom()
     {
         Play.Level(3);
@@ -122,6 +137,8 @@ public class LevelTests
         Assert.Equal(GameState.GameOver, Level.gameStatus);
         Play.Level(5);
         Assert.Equal(LIMIT.TIME, Level.limitType);
+        Play.Do("call MainCamera LevelManager.onMap", "call LevelsMap/Levels/Level05 MapLevel.Click", "call CanvasGlobal/MenuPlay AnimationManager.Play");
+        Play.Until(() => Level.gameStatus == GameState.Playing);
         Level.Limit = 2;
         Commands.Wait(1.1f);
         Assert.Equal(1, Level.Limit);
