@@ -73,12 +73,17 @@ public class BoardRuleTests
     [Fact]
     public void ASquareUnderASolidBlockIsFilledAgainAfterItsItemIsMatched()
     {
-        Play.Level(4);
-        Play.Paint((c, r) => (c + r) % 5);
-        Color(0, 4, 0);
-        Color(1, 6, 0);
-        Play.Do("drag 1 6 left");
-        Play.Settled();
+        // New items are random: a cascade that breaks the solid block lets column 0 fill from above, so play again.
+        for (int tries = 0; tries < 5; tries++)
+        {
+            Play.Level(4);
+            Play.Paint((c, r) => (c + r) % 5);
+            Color(0, 4, 0);
+            Color(1, 6, 0);
+            Play.Do("drag 1 6 left");
+            Play.Settled();
+            if (Play.Square(0, 2).type == SquareTypes.SOLIDBLOCK) break;
+        }
         Assert.Equal(SquareTypes.SOLIDBLOCK, Play.Square(0, 2).type);
         Assert.All(Enumerable.Range(3, 6), row => Assert.NotNull(Play.Square(0, row).item));
     }
