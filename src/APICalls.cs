@@ -242,7 +242,7 @@ public class APICalls : MonoBehaviour {
 				LevelsMap._instance.ScrollingEnabled = true;
 				yield break;
 			}
-			Dictionary<string, object> WebReply = Json.Deserialize(www.text) as Dictionary<string, object> ?? new Dictionary<string, object> { { "message", www.text } };
+			Dictionary<string, object> WebReply = ParseReply (www.text);
 			foreach (KeyValuePair<string, object> p2 in WebReply) {
 				Debug.Log (p2.Key + ": " + p2.Value);
 				if (p2.Key == "verificationToken") {
@@ -298,7 +298,7 @@ public class APICalls : MonoBehaviour {
 		yield return www;  
 		if (www.error == null) {
 			Debug.Log ("WWW Ok!: " + www.text);
-			Dictionary<string, object> WebReplyOnCode = Json.Deserialize(www.text) as Dictionary<string, object> ?? new Dictionary<string, object> { { "message", www.text } };
+			Dictionary<string, object> WebReplyOnCode = ParseReply (www.text);
 			foreach (KeyValuePair<string, object> p2 in WebReplyOnCode) {
 				Debug.Log (p2.Key + ": " + p2.Value);
 				if (p2.Key == "Success") {
@@ -352,7 +352,7 @@ public class APICalls : MonoBehaviour {
 		yield return www;  
 		if (www.error == null) {
 			Debug.Log ("WWW Ok!: " + www.text);
-			Dictionary<string, object> WebReplyResendCode = Json.Deserialize(www.text) as Dictionary<string, object> ?? new Dictionary<string, object> { { "message", www.text } };
+			Dictionary<string, object> WebReplyResendCode = ParseReply (www.text);
 			foreach (KeyValuePair<string, object> p2 in WebReplyResendCode) {
 				Debug.Log (p2.Key + ": " + p2.Value);
 				if (p2.Key == "resendSuccess") {
@@ -613,6 +613,11 @@ public class APICalls : MonoBehaviour {
 			PlayerPrefs.Save ();
 		}
 		LevelsMap._instance.ScrollingEnabled = true;
+	}
+
+	// A reply that is not a JSON object is taken whole as a message to show.
+	internal static Dictionary<string, object> ParseReply(string text){
+		return Json.Deserialize (text) as Dictionary<string, object> ?? new Dictionary<string, object> { { "message", text } };
 	}
 
 	public static class TextTool

@@ -81,6 +81,14 @@ public class Login : MonoBehaviour {
 
     }
 
+    // A failed request leaves the way out of the loading panel, the submit button and the error shown.
+    void onServerError()
+    {
+        callOnApp42_StorageScripts.ShowPullDataPanelExitBtn.SetActive(true);
+        SubmitBtnObject.GetComponent<Button>().interactable = true;
+        PrompForValidation.SetActive(true);
+    }
+
 
     public void ValidateSubscription(string msisdn)
     {
@@ -180,9 +188,7 @@ public class Login : MonoBehaviour {
             {
 
                 txtPromptValidate.text = www.error;
-                callOnApp42_StorageScripts.ShowPullDataPanelExitBtn.SetActive(true);
-                SubmitBtnObject.GetComponent<Button>().interactable = true;
-                PrompForValidation.SetActive(true);
+                onServerError();
 
             }
           LevelsMap._instance.ScrollingEnabled = true;
@@ -287,8 +293,7 @@ public class Login : MonoBehaviour {
             {
 
                 txtPromptValidate.text = www.error;
-                callOnApp42_StorageScripts.ShowPullDataPanelExitBtn.SetActive(true);
-                SubmitBtnObject.GetComponent<Button>().interactable = true;
+                onServerError();
 
 
             }
@@ -350,7 +355,7 @@ public class Login : MonoBehaviour {
         {
             Debug.Log("WWW Ok!LOGIN");
 
-            var WebReply = Json.Deserialize(www.text) as Dictionary<string, object> ?? new Dictionary<string, object> { { "message", www.text } };
+            var WebReply = APICalls.ParseReply(www.text);
             foreach (KeyValuePair<string, object> item in WebReply)
             {
                 Debug.Log(item.Key);
@@ -419,9 +424,7 @@ public class Login : MonoBehaviour {
             {
 
                 txtPromptValidate.text = www.error;
-                callOnApp42_StorageScripts.ShowPullDataPanelExitBtn.SetActive(true);
-                SubmitBtnObject.GetComponent<Button>().interactable = true;
-                PrompForValidation.SetActive(true);
+                onServerError();
 
 
             }
