@@ -146,10 +146,10 @@ public class APICalls : MonoBehaviour {
 		whos ="register";
 		ValidateRegistrationInput ();
 		if (InputISValid == true) {
-			string siteaboutTM = "https://gw.sms-gateway.example/Registration.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
+			string url = "https://gw.sms-gateway.example/Registration.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
 			typeOfResendingCode = "registration";
 
-			WWW www = new WWW (siteaboutTM);
+			WWW www = new WWW (url);
 			StartCoroutine (WaitForRegistration (www));
 			Debug.Log("Registration:" + AppName + " " + txtMobile.text);
 		}
@@ -159,10 +159,10 @@ public class APICalls : MonoBehaviour {
 		whos = "forgot";
 		ValidateRegistrationInput ();
 		if (InputISValid == true) {
-			string siteaboutTM = "https://gw.sms-gateway.example/ForgotPassword.php?appCode=" + AppName + "&msisdn=" + txtMobileF.text + "&password=" + WWW.EscapeURL (txtPasswordF.text);
+			string url = "https://gw.sms-gateway.example/ForgotPassword.php?appCode=" + AppName + "&msisdn=" + txtMobileF.text + "&password=" + WWW.EscapeURL (txtPasswordF.text);
 			typeOfResendingCode = "forgot_password";
 
-			WWW www = new WWW (siteaboutTM);
+			WWW www = new WWW (url);
 			StartCoroutine (WaitForRegistration (www));
 			Debug.Log("ChangePassword:" + AppName + " " + txtMobileF.text);
 		}
@@ -170,10 +170,10 @@ public class APICalls : MonoBehaviour {
 	public void ValidateCodeAll(){
 		ValidateCodeInput ();
 		if (CodeInputISValid == true) {
-			string siteaboutTM = "http://gw.sms-gateway.example/SendTokenCode.php?appCode=" + AppName + "&Token=" + strVerificationCode + "&Code=" + txtVerifyCode.text;
-			WWW www = new WWW (siteaboutTM);
+			string url = "http://gw.sms-gateway.example/SendTokenCode.php?appCode=" + AppName + "&Token=" + strVerificationCode + "&Code=" + txtVerifyCode.text;
+			WWW www = new WWW (url);
 			StartCoroutine (WaitForCodeValidation (www));
-			Debug.Log (siteaboutTM);
+			Debug.Log (url);
 		}
 	}
 
@@ -185,17 +185,17 @@ public class APICalls : MonoBehaviour {
 			ValidateRegistrationInput ();
 			if (InputISValid == true) {
 					if (ChangePassword == "True") {
-						string siteaboutTM = "https://gw.sms-gateway.example/ForgotPassword.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
+						string url = "https://gw.sms-gateway.example/ForgotPassword.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
 						typeOfResendingCode = "forgot_password";
 
-						WWW www = new WWW (siteaboutTM);
+						WWW www = new WWW (url);
 						StartCoroutine (WaitForRegistration (www));
 						Debug.Log ("ChangePassword:" + AppName + " " + txtMobile.text);
 					} else {
-						string siteaboutTM = "https://gw.sms-gateway.example/Registration.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
+						string url = "https://gw.sms-gateway.example/Registration.php?appCode=" + AppName + "&msisdn=" + txtMobile.text + "&password=" + WWW.EscapeURL (txtPassword.text);
 						typeOfResendingCode = "registration";
 
-						WWW www = new WWW (siteaboutTM);
+						WWW www = new WWW (url);
 						StartCoroutine (WaitForRegistration (www));
 						Debug.Log ("Registration:" + AppName + " " + txtMobile.text);
 					}
@@ -206,10 +206,10 @@ public class APICalls : MonoBehaviour {
 		if (btnEvent == "validateCode") {
 			ValidateCodeInput ();
 			if (CodeInputISValid == true) {
-				string siteaboutTM = "http://gw.sms-gateway.example/SendTokenCode.php?appCode=" + AppName + "&Token=" + strVerificationCode + "&Code=" + txtVerifyCode.text;
-				WWW www = new WWW (siteaboutTM);
+				string url = "http://gw.sms-gateway.example/SendTokenCode.php?appCode=" + AppName + "&Token=" + strVerificationCode + "&Code=" + txtVerifyCode.text;
+				WWW www = new WWW (url);
 				StartCoroutine (WaitForCodeValidation (www));
-				Debug.Log (siteaboutTM);
+				Debug.Log (url);
 			}
 		}
 
@@ -243,10 +243,10 @@ public class APICalls : MonoBehaviour {
 				yield break;
 			}
 			Dictionary<string, object> WebReply = ParseReply (www.text);
-			foreach (KeyValuePair<string, object> p2 in WebReply) {
-				Debug.Log (p2.Key + ": " + p2.Value);
-				if (p2.Key == "verificationToken") {
-					strVerificationCode = Convert.ToString(p2.Value);
+			foreach (KeyValuePair<string, object> entry in WebReply) {
+				Debug.Log (entry.Key + ": " + entry.Value);
+				if (entry.Key == "verificationToken") {
+					strVerificationCode = Convert.ToString(entry.Value);
 					RegisterPanel.SetActive(false);
 					ForgotPassword.SetActive(false);
 					EnterCodePanel.SetActive (true);
@@ -258,10 +258,10 @@ public class APICalls : MonoBehaviour {
 					DataLoadingPanel.SetActive(false);
 				} else {
 					DataLoadingPanel.SetActive(false);
-					Debug.Log("VALIDATION TEXT DISPLAY...." + Convert.ToString(p2.Value));
+					Debug.Log("VALIDATION TEXT DISPLAY...." + Convert.ToString(entry.Value));
 					TextPrompt.SetActive (true);
-					txtValidationPrompt.text = Convert.ToString(p2.Value);
-					txtValidationPromptForgot.text = Convert.ToString(p2.Value);
+					txtValidationPrompt.text = Convert.ToString(entry.Value);
+					txtValidationPromptForgot.text = Convert.ToString(entry.Value);
 				}
 			}
 		} else {
@@ -299,9 +299,9 @@ public class APICalls : MonoBehaviour {
 		if (www.error == null) {
 			Debug.Log ("WWW Ok!: " + www.text);
 			Dictionary<string, object> WebReplyOnCode = ParseReply (www.text);
-			foreach (KeyValuePair<string, object> p2 in WebReplyOnCode) {
-				Debug.Log (p2.Key + ": " + p2.Value);
-				if (p2.Key == "Success") {
+			foreach (KeyValuePair<string, object> entry in WebReplyOnCode) {
+				Debug.Log (entry.Key + ": " + entry.Value);
+				if (entry.Key == "Success") {
 					PlayerPrefs.SetInt ("isValidating", 0); //isValidating mode is 0 or OFF ;-) hohoho
 					EnterCodePanel.SetActive(false);
 					ForgotPassword.SetActive(false);
@@ -315,7 +315,7 @@ public class APICalls : MonoBehaviour {
 					DataLoadingPanel.SetActive(false);
 				} else {
 					TextCodePrompt.SetActive (true);
-					txtValidationPromptOnCode.text = Convert.ToString(p2.Value);
+					txtValidationPromptOnCode.text = Convert.ToString(entry.Value);
 					DataLoadingPanel.SetActive(false);
 				}
 			}
@@ -353,15 +353,15 @@ public class APICalls : MonoBehaviour {
 		if (www.error == null) {
 			Debug.Log ("WWW Ok!: " + www.text);
 			Dictionary<string, object> WebReplyResendCode = ParseReply (www.text);
-			foreach (KeyValuePair<string, object> p2 in WebReplyResendCode) {
-				Debug.Log (p2.Key + ": " + p2.Value);
-				if (p2.Key == "resendSuccess") {
+			foreach (KeyValuePair<string, object> entry in WebReplyResendCode) {
+				Debug.Log (entry.Key + ": " + entry.Value);
+				if (entry.Key == "resendSuccess") {
 					btnEvent = "validateCode";
 					txtValidationPromptOnCode.text = "Resending Successful...";
 					DataLoadingPanel.SetActive(false);
 				} else {
 					TextCodePrompt.SetActive (true);
-					txtValidationPromptOnCode.text = Convert.ToString(p2.Value);
+					txtValidationPromptOnCode.text = Convert.ToString(entry.Value);
 					DataLoadingPanel.SetActive(false);
 				}
 			}
@@ -383,15 +383,15 @@ public class APICalls : MonoBehaviour {
 	public void ResendCode(){
 		Debug.Log (btnEvent);
 		if (typeOfResendingCode == "registration") {
-			string siteaboutTM = "http://gw.sms-gateway.example/ResendCode.php?appCode=" + AppName + "&token=" + strVerificationCode + "&scenario=registration";
-			WWW www = new WWW (siteaboutTM);
+			string url = "http://gw.sms-gateway.example/ResendCode.php?appCode=" + AppName + "&token=" + strVerificationCode + "&scenario=registration";
+			WWW www = new WWW (url);
 			StartCoroutine (WaitForResendCode (www));
-			Debug.Log (siteaboutTM);
+			Debug.Log (url);
 		} else {
-			string siteaboutTM = "http://gw.sms-gateway.example/ResendCode.php?appCode=" + AppName + "&token=" + strVerificationCode + "&scenario=forgot_password";
-			WWW www = new WWW (siteaboutTM);
+			string url = "http://gw.sms-gateway.example/ResendCode.php?appCode=" + AppName + "&token=" + strVerificationCode + "&scenario=forgot_password";
+			WWW www = new WWW (url);
 			StartCoroutine (WaitForResendCode (www));
-			Debug.Log (siteaboutTM);
+			Debug.Log (url);
 		}
 
 	}
@@ -400,9 +400,9 @@ public class APICalls : MonoBehaviour {
 	public void ValidateRegistrationInput(){
 		if (whos == "register") {
 			
-			string InputmobileNum = txtMobile.text;			//Mobile Num
-			string InputmPass = txtPassword.text;			//Password
-			if ((InputmobileNum.Length < 8) || (InputmPass.Length < 6)) {
+			string mobileNum = txtMobile.text;			//Mobile Num
+			string password = txtPassword.text;			//Password
+			if ((mobileNum.Length < 8) || (password.Length < 6)) {
 				TextPrompt.SetActive (true);
 				txtValidationPrompt.text = "Null or Invalid Lenght of Mobile or Password";
 				txtValidationPromptForgot.text = "Null or Invalid Lenght of Mobile or Password";
@@ -414,7 +414,7 @@ public class APICalls : MonoBehaviour {
 				txtValidationPromptForgot.text = "Password & Retype fields does not match";
 				Debug.Log ("Check Mobile or Password Length");
 				InputISValid = false;
-			} else if (InputmobileNum.Length > 11 || InputmobileNum.Length < 11) {	
+			} else if (mobileNum.Length > 11 || mobileNum.Length < 11) {	
 				TextPrompt.SetActive (true);
 				txtValidationPrompt.text = "Invalid Mobile Num lenght";
 				txtValidationPromptForgot.text = "Invalid Mobile Num lenght";
@@ -424,9 +424,9 @@ public class APICalls : MonoBehaviour {
 				InputISValid = true;
 			}
 		} else {
-			string InputmobileNum = txtMobileF.text;			//Mobile Num
-			string InputmPass = txtPasswordF.text;			//Password
-			if ((InputmobileNum.Length < 8) || (InputmPass.Length < 6)) {
+			string mobileNum = txtMobileF.text;			//Mobile Num
+			string password = txtPasswordF.text;			//Password
+			if ((mobileNum.Length < 8) || (password.Length < 6)) {
 				TextPrompt.SetActive (true);
 				txtValidationPrompt.text = "Null or Invalid Lenght of Mobile or Password";
 				txtValidationPromptForgot.text = "Null or Invalid Lenght of Mobile or Password";
@@ -438,7 +438,7 @@ public class APICalls : MonoBehaviour {
 				txtValidationPromptForgot.text = "Password & Retype fields does not match";
 				Debug.Log ("Check Mobile or Password Length");
 				InputISValid = false;
-			} else if (InputmobileNum.Length > 11 || InputmobileNum.Length < 11) {	
+			} else if (mobileNum.Length > 11 || mobileNum.Length < 11) {	
 				TextPrompt.SetActive (true);
 				txtValidationPrompt.text = "Invalid Mobile Num lenght";
 				txtValidationPromptForgot.text = "Invalid Mobile Num lenght";
@@ -539,13 +539,11 @@ public class APICalls : MonoBehaviour {
 	public void ChangeHeaderToChangePassword(){
 		ChangePassword = "True";
 		ForgotPassword.SetActive (true);
-		ChangePassword = "True";
-		ChangePassword = "True";
 	}
 
 	public void CheckForAppObjects(){
-		string siteaboutTM = "http://gw.sms-gateway.example/AppObjectsRequestTM.php?identityToken="+PlayerPrefs.GetString("pp_AccessToken");
-		WWW www = new WWW (siteaboutTM);
+		string url = "http://gw.sms-gateway.example/AppObjectsRequestTM.php?identityToken="+PlayerPrefs.GetString("pp_AccessToken");
+		WWW www = new WWW (url);
 		StartCoroutine (WaitForAppObjectChecker (www));
 	}
 

@@ -130,7 +130,6 @@ public class Login : MonoBehaviour {
         if (www.error == null)
         {
 
-            string URLResult = www.text;
             if (www.text == "200")
             {
                 callONScriptAPICalls.CheckForAppObjects();
@@ -173,7 +172,7 @@ public class Login : MonoBehaviour {
         }
         else
         {
-            string strWebMessage = www.error.ToString();
+            string strWebMessage = www.error;
 
             if (strWebMessage.Contains("host"))
             {
@@ -237,11 +236,9 @@ public class Login : MonoBehaviour {
         if (www.error == null)
         {
 
-            string URLResult = www.text;
             if (www.text == "200")
             {
 
-                PlayerPrefs.SetInt("pp_CurrentlySubscribe", 1);
                 PlayerPrefs.SetInt("Launched", 1);
                 PlayerPrefs.SetInt("pp_CurrentlySubscribe", 1);
                 PlayerPrefs.SetString("Registered", "true");
@@ -278,7 +275,7 @@ public class Login : MonoBehaviour {
         }
         else
         {
-            string strWebMessage = www.error.ToString();
+            string strWebMessage = www.error;
 
             if (strWebMessage.Contains("host"))
             {
@@ -381,8 +378,7 @@ public class Login : MonoBehaviour {
                     callOnApp42_StorageScripts.CheckIfPlayerAlreadyExist(txtMobileNum.text);
                     PanelScript.instance.TextOnSubs.text = "Play for a cause! You must be subscribe to keep playing! text KKK to 2346.\n P5.00/Day.";
                     yield return new WaitForSeconds(3f);
-                    string strMobile = txtMobileNum.text;
-                    ValidateSubscription(strMobile);
+                    ValidateSubscription(txtMobileNum.text);
                     CallOnEventLogging.LogGameEventsBatch();
                     PlayerPrefs.SetString("pp_EventLogs", string.Empty);
                     txtPromptValidate.text = string.Empty;
@@ -409,7 +405,7 @@ public class Login : MonoBehaviour {
         }
         else
         {
-            string strWebMessage = www.error.ToString();
+            string strWebMessage = www.error;
 
             if (strWebMessage.Contains("host"))
             {
@@ -453,7 +449,7 @@ public class Login : MonoBehaviour {
     {
 
         Debug.Log("Checking Net");
-        Ping png = new Ping("8.8.8.8");
+        Ping ping = new Ping("8.8.8.8");
         float startTime = Time.time;
 
         while (Time.time < startTime + 5)
@@ -466,7 +462,7 @@ public class Login : MonoBehaviour {
 
 
 
-        if (png.isDone)
+        if (ping.isDone)
         {
             PrompForValidation.SetActive(false);
         }
