@@ -77,11 +77,6 @@ public class App42_Storage : MonoBehaviour {
 		new WWW (CloudUrl + "player/save?mobile=" + WWW.EscapeURL (mobile) + "&values=" + string.Join (",", values));
 	}
 
-	public void UpdateInfoOnClouds(string mobile)
-	{
-		UpdateInfoOnCloud (mobile);
-	}
-
 	/// <summary>
 	/// A token that the gateway did not give out wipes the local data and restarts the map logged out.
 	/// </summary>

@@ -526,7 +526,7 @@ public class PanelScript : MonoBehaviour {
 		regs.SetActive(false);
 		Debug.Log("CURRENTLY SUBSCIRBE:./..."+PlayerPrefs.GetInt("pp_CurrentlySubscribe"));
 			PlayerPrefs.SetInt("pp_CurrentlyLogin",1);
-			CallOnApp42Storage.UpdateInfoOnClouds(PlayerPrefs.GetString("pp_PlayerMobile"));
+			CallOnApp42Storage.UpdateInfoOnCloud(PlayerPrefs.GetString("pp_PlayerMobile"));
 		Life_Pan.SetActive(true);
 	}
 	 IEnumerator waitforMe()
