@@ -224,7 +224,7 @@ public class LevelManager : MonoBehaviour
         {
 		        // Uses exact float equality, so any ratio not listed keeps the current
 		        // orthographic size. A 1080x1920 portrait screen gives about 1.7778.
-		        float ratio = (float)Screen.height/(float)Screen.width;
+		        float ratio = (float)Screen.height/Screen.width;
 		        if(ratio==1.6f){
 			        GetComponent<Camera>().orthographicSize = 6.4f;}
 				else if(ratio==1.5f){
@@ -238,7 +238,7 @@ public class LevelManager : MonoBehaviour
 		        else if (ratio == 1.6266667f) {
 			        GetComponent<Camera> ().orthographicSize = 6.52f;
 		        }
-		        GetComponent<Camera> ().GetComponent<MapCamera> ().SetPosition (new Vector2 (0, GetComponent<Camera> ().transform.position.y + 0));
+		        GetComponent<Camera> ().GetComponent<MapCamera> ().SetPosition (new Vector2 (0, GetComponent<Camera> ().transform.position.y));
         }
 		Camera.main.GetComponent<MapCamera>().enabled = enable;
 		if (enable) {
@@ -249,8 +249,8 @@ public class LevelManager : MonoBehaviour
 			Camera.main.transform.position = new Vector3 (0, 0, -10);
 		}
 		// Runs on both show and hide, so the board is emptied whenever the map is toggled.
-		foreach (Transform childs in GameField.transform) {
-			Destroy(childs.gameObject);
+		foreach (Transform child in GameField) {
+			Destroy(child.gameObject);
 		}
     }
 
@@ -270,9 +270,8 @@ public class LevelManager : MonoBehaviour
         Instance = this;
         gameStatus = GameState.Map;
 
-        // Fills the pool with 20 hidden explosion effects. This count must match itemExplPool's
-        // size.
-        for (int i = 0; i < 20; i++) {
+        // Fills every place of the pool with a hidden explosion effect.
+        for (int i = 0; i < itemExplPool.Length; i++) {
 			itemExplPool [i] = Instantiate (Resources.Load ("Prefabs/Effects/ItemExpl"), transform.position, Quaternion.identity) as GameObject;
 			itemExplPool [i].GetComponent<SpriteRenderer> ().enabled = false;
 		}
@@ -538,11 +537,11 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// Returns the effect to the pool by hiding its renderer after resetting the animator.
     /// </summary>
-    IEnumerator HideDelayed(GameObject gm) { 
+    IEnumerator HideDelayed(GameObject effect) { 
         yield return new WaitForSeconds(1f);
-        gm.GetComponent<Animator>().SetTrigger("stop");
-        gm.GetComponent<Animator>().SetInteger("color", 10);
-        gm.GetComponent<SpriteRenderer>().enabled = false;
+        effect.GetComponent<Animator>().SetTrigger("stop");
+        effect.GetComponent<Animator>().SetInteger("color", 10);
+        effect.GetComponent<SpriteRenderer>().enabled = false;
     }
 
     /// <summary>
@@ -678,7 +677,7 @@ public class LevelManager : MonoBehaviour
 				PlayerPrefs.SetInt ("isValidating", 0);
 				Time.timeScale = 1;
 				GameObject.Find ("CanvasGlobal").transform.Find ("BuyBoosters").gameObject.SetActive (false);
-				GameObject.Find ("Music").gameObject.SetActive (false);
+				GameObject.Find ("Music").SetActive (false);
 				Application.LoadLevel ("main");
 			
 			}
@@ -710,7 +709,7 @@ public class LevelManager : MonoBehaviour
 						{
 							item.dragThis = false;
 							item.SepStats = "VERTICAL";
-							item.GetComponent<Item>().DestroyVertical();
+							item.DestroyVertical();
 							item.dragThis = false;
 							StartCoroutine(FallingDown());
 							Boosters.instance.disableBooster();
@@ -720,7 +719,7 @@ public class LevelManager : MonoBehaviour
 						{
 							item.dragThis = false;
 							item.SepStats = "HORIZONTAL";
-							item.GetComponent<Item>().DestroyHorizontal();
+							item.DestroyHorizontal();
 							item.dragThis = false;
 							StartCoroutine(FallingDown());
 							
@@ -733,7 +732,7 @@ public class LevelManager : MonoBehaviour
 						if (Boosters.instance.isBooster3 == true && Boosters.instance.isBooster2 == false && Boosters.instance.isBooster1 == false) 
 						{
 							item.dragThis = false;
-							item.GetComponent<Item>().DestroyColor(item.color);	
+							item.DestroyColor(item.color);	
 							item.dragThis = false;
 							StartCoroutine(FallingDown());
 							Boosters.instance.disableBooster();
@@ -829,16 +828,16 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     void AnimateField(Vector3 pos)
     {
-        float valX = 0;
+        float offsetY = 0;
         if (target == Target.INGREDIENT)
         {
-            valX = 0.3f;
+            offsetY = 0.3f;
         }
        Animation anim = GameField.GetComponent<Animation>();
         AnimationClip clip = new AnimationClip();
         AnimationCurve curveX = new AnimationCurve(new Keyframe(0, pos.x + 15f), new Keyframe(0.7f, pos.x - 0.2f), new Keyframe(0.8f, pos.x));
 
-		AnimationCurve curveY = new AnimationCurve(new Keyframe(0, pos.y + valX), new Keyframe(1, (pos.y + valX)));
+		AnimationCurve curveY = new AnimationCurve(new Keyframe(0, pos.y + offsetY), new Keyframe(1, (pos.y + offsetY)));
         clip.legacy = true;
 		clip.SetCurve("", typeof(Transform), "localPosition.x", curveX);
 		clip.SetCurve("", typeof(Transform), "localPosition.y", curveY);
@@ -850,7 +849,7 @@ public class LevelManager : MonoBehaviour
         anim.Play("appear");
 		// Placed at the start of the slide, so the field does not show in its final place before
 		// the clip starts.
-		GameField.transform.position = new Vector2(pos.x+15f,pos.y+valX);
+		GameField.transform.position = new Vector2(pos.x+15f,pos.y+offsetY);
         
     }
 
@@ -862,40 +861,39 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     void CreateSquare(int col, int row, bool chessColor = false)
     {
-        GameObject item = null;
-        item = Instantiate(squarePrefab, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
+        GameObject square = Instantiate(squarePrefab, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
        
         if (levelSquaresFile[row * maxCols + col].block == SquareTypes.EMPTY1)
         {
-			 item.GetComponent<SpriteRenderer> ().sprite = squareSprite1;
+			 square.GetComponent<SpriteRenderer> ().sprite = squareSprite1;
 			
             
         }
-        item.transform.SetParent(GameField);
-        item.transform.localPosition = firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight);
-        squaresArray[row * maxCols + col] = item.GetComponent<Square>();
-        item.GetComponent<Square>().row = row;
-        item.GetComponent<Square>().col = col;
-        item.GetComponent<Square>().type = SquareTypes.EMPTY;
+        square.transform.SetParent(GameField);
+        square.transform.localPosition = firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight);
+        squaresArray[row * maxCols + col] = square.GetComponent<Square>();
+        square.GetComponent<Square>().row = row;
+        square.GetComponent<Square>().col = col;
+        square.GetComponent<Square>().type = SquareTypes.EMPTY;
 
         if (levelSquaresFile[row * maxCols + col].block == SquareTypes.EMPTY)
         {
-            CreateObstacles(col, row, item, SquareTypes.NONE);
+            CreateObstacles(col, row, square, SquareTypes.NONE);
         }
         else if (levelSquaresFile[row * maxCols + col].block == SquareTypes.NONE)
         {
-            item.GetComponent<SpriteRenderer>().enabled = false;
-            item.GetComponent<Square>().type = SquareTypes.NONE;
+            square.GetComponent<SpriteRenderer>().enabled = false;
+            square.GetComponent<Square>().type = SquareTypes.NONE;
         }
         else if (levelSquaresFile[row * maxCols + col].block == SquareTypes.BLOCK)
         {
-            GameObject item5 = Instantiate(blockPrefab, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
-            item5.transform.SetParent(item.transform);
-            item5.transform.localPosition = new Vector3(0f, 0f, -0.01f);
-            item.GetComponent<Square>().block.Add(item5);
-            item.GetComponent<Square>().type = SquareTypes.BLOCK;
+            GameObject block = Instantiate(blockPrefab, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
+            block.transform.SetParent(square.transform);
+            block.transform.localPosition = new Vector3(0f, 0f, -0.01f);
+            square.GetComponent<Square>().block.Add(block);
+            square.GetComponent<Square>().type = SquareTypes.BLOCK;
             TargetBlocks++;
-            CreateObstacles(col, row, item, SquareTypes.NONE);
+            CreateObstacles(col, row, square, SquareTypes.NONE);
         }
 
 
@@ -911,31 +909,31 @@ public class LevelManager : MonoBehaviour
         if ((levelSquaresFile[row * maxCols + col].obstacle == SquareTypes.WIREBLOCK && type == SquareTypes.NONE)
             || type == SquareTypes.WIREBLOCK)
         {
-            GameObject item2 = Instantiate(wireBlockPrefab, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
-            item2.transform.SetParent(square.transform);
-            item2.transform.localPosition = new Vector3(0f, 0f, -0.5f);
-            square.GetComponent<Square>().block.Add(item2);
+            GameObject wire = Instantiate(wireBlockPrefab, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
+            wire.transform.SetParent(square.transform);
+            wire.transform.localPosition = new Vector3(0f, 0f, -0.5f);
+            square.GetComponent<Square>().block.Add(wire);
             square.GetComponent<Square>().type = SquareTypes.WIREBLOCK;
-			item2.GetComponent<SpriteRenderer> ().sortingOrder=3;
+			wire.GetComponent<SpriteRenderer> ().sortingOrder=3;
 			}
 		else if ((levelSquaresFile[row * maxCols + col].obstacle == SquareTypes.WIREBLOCK1 && type == SquareTypes.NONE)
 			||  type == SquareTypes.WIREBLOCK1)
 		{
-			GameObject item2 = Instantiate(wireBlockPrefab1, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
-			item2.transform.SetParent(square.transform);
-			item2.transform.localPosition = new Vector3(0f, 0f, -0.5f);
-			square.GetComponent<Square>().block.Add(item2);
+			GameObject wire = Instantiate(wireBlockPrefab1, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
+			wire.transform.SetParent(square.transform);
+			wire.transform.localPosition = new Vector3(0f, 0f, -0.5f);
+			square.GetComponent<Square>().block.Add(wire);
 			square.GetComponent<Square>().type = SquareTypes.WIREBLOCK1;
-			item2.GetComponent<SpriteRenderer> ().sortingOrder=3;
+			wire.GetComponent<SpriteRenderer> ().sortingOrder=3;
 		}
         else if ((levelSquaresFile[row * maxCols + col].obstacle == SquareTypes.SOLIDBLOCK && type == SquareTypes.NONE)
                 || type == SquareTypes.SOLIDBLOCK)
         {
-            GameObject item4 = Instantiate(solidBlockPrefab, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
-            item4.transform.SetParent(square.transform);
-            item4.transform.localPosition = new Vector3(0f, 0f, -0.5f);
-			item4.GetComponent<SpriteRenderer> ().sortingOrder=3;
-            square.GetComponent<Square>().block.Add(item4);
+            GameObject solid = Instantiate(solidBlockPrefab, firstSquarePosition + new Vector2(col * squareWidth, -row * squareHeight), Quaternion.identity) as GameObject;
+            solid.transform.SetParent(square.transform);
+            solid.transform.localPosition = new Vector3(0f, 0f, -0.5f);
+			solid.GetComponent<SpriteRenderer> ().sortingOrder=3;
+            square.GetComponent<Square>().block.Add(solid);
             square.GetComponent<Square>().type = SquareTypes.SOLIDBLOCK;
 
         }
@@ -1084,7 +1082,7 @@ public class LevelManager : MonoBehaviour
         return result;
     }
 
-    List<Item> GetAllExtaItems()
+    List<Item> GetAllExtraItems()
     {
         List<Item> result = new List<Item>();
         GameObject[] items = GameObject.FindGameObjectsWithTag("Item");
@@ -1156,7 +1154,6 @@ public class LevelManager : MonoBehaviour
     {
 			newCombines = new List<List<Item>> ();
 			countedSquares = new Hashtable ();
-			countedSquares.Clear ();
 
 			for (int col = 0; col < maxCols; col++) {
 				for (int row = 0; row < maxRows; row++) {
@@ -1238,8 +1235,7 @@ public class LevelManager : MonoBehaviour
         // Hints are off for the whole cascade. CheckPossibleCombines is restarted at the end only
         // if the state is still Playing.
         AI.THIS.allowShowTip = false;
-        List<Item> it = GetItems ();
-        foreach(Item item in it){
+        foreach(Item item in GetItems ()){
 		if(item!=null)
             		item.anim.StopPlayback ();
 	 }
@@ -1265,18 +1261,18 @@ public class LevelManager : MonoBehaviour
             }
 				
 
-            foreach (List<Item> desrtoyItems in combinedItems)
+            foreach (List<Item> destroyItems in combinedItems)
             {
 				THIS.CheckExtraPackage (GetMatches (FindSeparating.HORIZONTAL, 3));
-                    for (int i = 0; i < desrtoyItems.Count; i++)
+                    for (int i = 0; i < destroyItems.Count; i++)
                     {
-                        if (desrtoyItems[i].currentType != ItemsTypes.RED_ITEM)
+                        if (destroyItems[i].currentType != ItemsTypes.RED_ITEM)
                         {
                             // Items that are not plain RED_ITEM wait 0.1 s each, so their effects
                             // run one after another.
                             yield return new WaitForSeconds(0.1f);
                         }
-                        desrtoyItems[i].DestroyItem(true, "", false);
+                        destroyItems[i].DestroyItem(true, "", false);
                     }
             }
             // destroyAnyway holds items queued by SetTypeByColor and CheckIngredient. It is
@@ -1298,7 +1294,7 @@ public class LevelManager : MonoBehaviour
             }
 
             // Falling must not start while any item is still playing its destroy animation.
-            while (!IsAllDestoyFinished())
+            while (!IsAllDestroyFinished())
             {
                 yield return new WaitForSeconds(0.1f);
             }
@@ -1380,8 +1376,7 @@ public class LevelManager : MonoBehaviour
 
         }
            
-	 List<Item> item_ = GetItems ();
-		foreach(Item item in item_){
+		foreach(Item item in GetItems ()){
 			// An item whose square now points to a different item is left over from the cascade
 			// and is destroyed.
 			if (item!=null&&item!=item.square.item)
@@ -1451,7 +1446,7 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// A tagged object without an Item counts as unfinished.
     /// </summary>
-    bool IsAllDestoyFinished()
+    bool IsAllDestroyFinished()
     {
         GameObject[] items = GameObject.FindGameObjectsWithTag("Item");
         foreach (GameObject curItem in items)
@@ -1652,13 +1647,12 @@ public class LevelManager : MonoBehaviour
 
     public void CheckIngredient()
     {
-        int c = maxRows;
         List<Square> bottomRow = GetBottomRow();
-        foreach (Square item in bottomRow)
+        foreach (Square square in bottomRow)
         {
-            if (item.item != null && item.item.currentType == ItemsTypes.INGREDIENT)
+            if (square.item != null && square.item.currentType == ItemsTypes.INGREDIENT)
             {
-                destroyAnyway.Add(item.item);
+                destroyAnyway.Add(square.item);
             }
         }
     }
@@ -1670,7 +1664,6 @@ public class LevelManager : MonoBehaviour
     public List<Square> GetBottomRow()
     {
         List<Square> result = new List<Square>();
-        int c = 0;
         for (int col = 0; col < maxCols; col++)
         {
             for (int row = maxRows - 1; row >= 0; row--)
@@ -1679,7 +1672,6 @@ public class LevelManager : MonoBehaviour
                 if (square.type != SquareTypes.NONE)
                 {
                     result.Add(square);
-                    c++;
                     break;
 
                 }
@@ -1704,10 +1696,10 @@ public class LevelManager : MonoBehaviour
         yield return new WaitForFixedUpdate();
     }
 
-    public void StrippedShow(GameObject obj, bool horrizontal)
+    public void StrippedShow(GameObject obj, bool horizontal)
     {
         GameObject stripes = Instantiate(stripesEffect, obj.transform.position, Quaternion.identity) as GameObject;
-        if (!horrizontal)
+        if (!horizontal)
         {
             stripes.transform.Rotate(Vector3.back, 90f);
         }
@@ -1721,22 +1713,21 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void PopupScore(int value,Vector3 pos,int color)
     {
-        int curentScore = Score;
         Score += value;
         CheckStars();
         if (showPopupScores)
         {
             Transform parentCanvas = GameObject.Find("CanvasScore").transform;
-            GameObject popUpSc = Instantiate(popupScore, pos, Quaternion.identity) as GameObject;
-            popUpSc.transform.GetComponentInChildren<Text>().text = "" + value;
+            GameObject popup = Instantiate(popupScore, pos, Quaternion.identity) as GameObject;
+            popup.transform.GetComponentInChildren<Text>().text = "" + value;
             if (color <= scoresColors.Length - 1)
             {
-                popUpSc.transform.GetComponentInChildren<Text>().color = scoresColors[color];
-                popUpSc.transform.GetComponentInChildren<Outline>().effectColor = scoresColorsOutline[color];
+                popup.transform.GetComponentInChildren<Text>().color = scoresColors[color];
+                popup.transform.GetComponentInChildren<Outline>().effectColor = scoresColorsOutline[color];
             }
-            popUpSc.transform.SetParent(parentCanvas);
-            popUpSc.transform.localScale = Vector3.one / 1.5f;
-            Destroy(popUpSc, .3f);
+            popup.transform.SetParent(parentCanvas);
+            popup.transform.localScale = Vector3.one / 1.5f;
+            Destroy(popup, .3f);
         }
     }
 
@@ -1747,18 +1738,18 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     void CheckStars()
     {
-        string str = (100 * Limit / StartingTimeLimit) + "";
-        if (int.Parse(str) < 20)
+        int percent = 100 * Limit / StartingTimeLimit;
+        if (percent < 20)
         {
             stars = 1;
         }
 
-        if (int.Parse(str) > 20 &&  int.Parse(str) < 30)
+        if (percent > 20 &&  percent < 30)
         {
             stars = 2;
         }
 
-        if (int.Parse(str) > 40)
+        if (percent > 40)
         {
             stars = 3;
         }
