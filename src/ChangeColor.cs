@@ -13,25 +13,25 @@ public class ChangeColor : MonoBehaviour {
 			if(go.name == BawangBtn[i].gameObject.name){
 				// The whole group is set to white before the match turns yellow, so only one
 				// button per group stays highlighted.
-				Others (1);
+				ResetGroupColor (1);
 				BawangBtn [i].color = Color.yellow;
 			} else if(go.name == SukaBtn[i].gameObject.name){
-				Others (2);
+				ResetGroupColor (2);
 				SukaBtn [i].color = Color.yellow;
 			} else if(go.name == KalamansiBtn[i].gameObject.name){
-				Others (3);
+				ResetGroupColor (3);
 				KalamansiBtn [i].color = Color.yellow;
 			}
 		}
 	}
 
-	void Others(int num){
+	void ResetGroupColor(int group){
 		for (int i = 0; i < 3; i++) {
-			if (num == 1) {
+			if (group == 1) {
 				BawangBtn [i].color = Color.white;
-			} else if (num == 2) {
+			} else if (group == 2) {
 				SukaBtn [i].color = Color.white;
-			} else if (num == 3) {
+			} else if (group == 3) {
 				KalamansiBtn [i].color = Color.white;
 			}
 		}

@@ -238,8 +238,8 @@ public class InitScript : MonoBehaviour {
 		}
 		// Every child of CanvasGlobal starts hidden. GameObject.Find returns null when no object
 		// has that name, and this loop then throws.
-		foreach (Transform childs in GameObject.Find("CanvasGlobal").transform) {
-			childs.gameObject.SetActive (false);
+		foreach (Transform child in GameObject.Find("CanvasGlobal").transform) {
+			child.gameObject.SetActive (false);
 		}
 	}
 	

@@ -27,9 +27,6 @@ public class LIFESAddCounter : MonoBehaviour
         // Converts the configured duration to seconds, e.g. 0 h, 15 min, 30 s gives 930.
         TotalTimeForRestLife = InitScript.Instance.TotalTimeForRestLifeHours*60*60
             + InitScript.Instance.TotalTimeForRestLifeMin*60 + InitScript.Instance.TotalTimeForRestLifeSec;
-        if (this.TotalTimeForRestLife != InitScript.RestLifeTimer)
-        {
-        }
     }
 
     bool CheckPassedTime()
@@ -38,12 +35,12 @@ public class LIFESAddCounter : MonoBehaviour
         // countdown counts from now, so it starts at zero elapsed.
         if (InitScript.DateOfExit == string.Empty || InitScript.DateOfExit == new DateTime().ToString() || !DateTime.TryParse(InitScript.DateOfExit, out _))
         {
-            InitScript.DateOfExit = System.DateTime.Now.ToString();
+            InitScript.DateOfExit = DateTime.Now.ToString();
         }
         DateTime currentDate = DateTime.Parse(InitScript.DateOfExit);
         // Callers only get here with fewer than 1 life, so with 0 lives the threshold is one full
         // period, e.g. 900 s.
-        if (System.DateTime.Now.Subtract(currentDate).TotalSeconds > TotalTimeForRestLife*(1 - PlayerPrefs.GetInt("Lifes")))
+        if (DateTime.Now.Subtract(currentDate).TotalSeconds > TotalTimeForRestLife*(1 - PlayerPrefs.GetInt("Lifes")))
         {
             // Enough time has passed while away, so lives are restored and the countdown is
             // cleared instead of resumed.
@@ -55,7 +52,7 @@ public class LIFESAddCounter : MonoBehaviour
         {
             // The time spent away is taken off the remaining time once, and then per-frame
             // counting takes over.
-            TimeCount((float)System.DateTime.Now.Subtract(currentDate).TotalSeconds);
+            TimeCount((float)DateTime.Now.Subtract(currentDate).TotalSeconds);
             return true;
         }
     }
@@ -94,9 +91,9 @@ public class LIFESAddCounter : MonoBehaviour
         if (!startTimer)
         {
             // Recomputes from the saved exit time only while the per-frame countdown is stopped.
-            if (DateTime.Now.Subtract(System.DateTime.Now).Days == 0)
+            if (DateTime.Now.Subtract(DateTime.Now).Days == 0)
             {
-                InitScript.DateOfRestLife = System.DateTime.Now;
+                InitScript.DateOfRestLife = DateTime.Now;
                 if (PlayerPrefs.GetInt("Lifes") < 1)
                 {
                     if (CheckPassedTime())
@@ -118,15 +115,15 @@ public class LIFESAddCounter : MonoBehaviour
 				int secs = Mathf.FloorToInt (InitScript.RestLifeTimer - hours * 3600 - mins * 60);
 
 				text.enabled = true;
-				text.text = string.Empty + string.Format ("{0:00}:{1:00}:{2:00}", hours, mins, secs);
-				InitScript.Instance.StartTimer.text = string.Empty + string.Format ("{0:00}:{1:00}:{2:00}", hours, mins, secs);
+				text.text = string.Format ("{0:00}:{1:00}:{2:00}", hours, mins, secs);
+				InitScript.Instance.StartTimer.text = string.Format ("{0:00}:{1:00}:{2:00}", hours, mins, secs);
 			} else {
 				// Without hours, minutes are not wrapped, so 3725 s shows as 62:05.
 				int mins = Mathf.FloorToInt (InitScript.RestLifeTimer / 60);
 				int secs = Mathf.FloorToInt (InitScript.RestLifeTimer - mins * 60);
 				text.enabled = true;
-				text.text = string.Empty + string.Format ("{0:00}:{1:00}", mins, secs);
-				InitScript.Instance.StartTimer.text = string.Empty + string.Format ("{0:00}:{1:00}", mins, secs);
+				text.text = string.Format ("{0:00}:{1:00}", mins, secs);
+				InitScript.Instance.StartTimer.text = string.Format ("{0:00}:{1:00}", mins, secs);
 			}
             InitScript.timeForReps = text.text;
         }
@@ -143,7 +140,7 @@ public class LIFESAddCounter : MonoBehaviour
         if (pauseStatus)
         {
             // Saves the time of leaving so elapsed time can be worked out on return.
-            InitScript.DateOfExit = System.DateTime.Now.ToString();
+            InitScript.DateOfExit = DateTime.Now.ToString();
         }
         else
         {
@@ -160,6 +157,6 @@ public class LIFESAddCounter : MonoBehaviour
 
     private void OnDisable()
     {
-        InitScript.DateOfExit = System.DateTime.Now.ToString();
+        InitScript.DateOfExit = DateTime.Now.ToString();
     }
 }

@@ -467,7 +467,7 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	public void CheckCollectedTarget(GameObject _item)
     {
-        for (int j = 0; j < 4; j++)
+        for (int j = 0; j < ingrCountTarget.Length; j++)
         {
             // Slots with a count of 0 are skipped, so a finished slot is never decremented again.
             if (ingrCountTarget[j] > 0 && _item.GetComponent<Item>() != null)

@@ -54,7 +54,7 @@ public class LifeShop : MonoBehaviour {
         else
         {
             // Shown instead when the stored gems are below the price.
-            GameObject.Find("CanvasGlobal").transform.Find("NoMoreCoinsPanel").transform.Find("AboutTxtLayout").transform.Find("noCoinText").GetComponent<UnityEngine.UI.Text>().text =
+            GameObject.Find("CanvasGlobal").transform.Find("NoMoreCoinsPanel").Find("AboutTxtLayout").Find("noCoinText").GetComponent<UnityEngine.UI.Text>().text =
                 "Sayang Kulang ang Coins Mo. \nGet more coins by texting the following: \n\nKKKP1 = 10,000 coins, \nKKKP250 = 30,000 coins, \nKKKP5 = 60,000 coins \n\nand send to 5550.";
             GameObject.Find("CanvasGlobal").transform.Find("NoMoreCoinsPanel").gameObject.SetActive(true);
         }

@@ -65,7 +65,7 @@ public class PanelScript : MonoBehaviour {
 		PlayerPrefs.SetInt ("isCheckinToken", 0);
 	
 		// The music object is deactivated before the scene reloads.
-		GameObject.Find("Music").gameObject.SetActive(false);
+		GameObject.Find("Music").SetActive(false);
 		Application.LoadLevel (1);
 	}
 
@@ -294,7 +294,7 @@ public class PanelScript : MonoBehaviour {
 
 			PlayerPrefs.SetString ("isLevel1", "moom_panes");
 			SettingAnim.instance.settingClick();
-			GameObject.Find("Music").gameObject.SetActive(false);
+			GameObject.Find("Music").SetActive(false);
 			Application.LoadLevel (1);
 			InitScript.RestLifeTimer = 0;
 			InitScript.DateOfExit = string.Empty;

@@ -66,7 +66,7 @@ public class Square : MonoBehaviour {
 	// Counted over the squares: a new board's items are not active yet, so FindGameObjectsWithTag misses them.
 	int NeededIngredient () {
 		LevelManager lm = LevelManager.THIS;
-		for (int j = 0; j < 4; j++) {
+		for (int j = 0; j < lm.ingrTarget.Length; j++) {
 			if (lm.ingrTarget [j] == Ingredients.None)
 				continue;
 			int onBoard = 0;
