@@ -1560,11 +1560,11 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the four orthogonal neighbors, optionally only of one color (COLOR -1 takes any).
+    /// Returns the four orthogonal neighbors, optionally only of one color (color -1 takes any).
     /// Each neighbor's item is read for its color, so all four must hold an item. On an edge, the
     /// clamp yields the square's own item in place of the missing neighbor.
     /// </summary>
-    public List<Item> GetItemsCross(Square square, List<Item> exceptList = null, int COLOR = -1)
+    public List<Item> GetItemsCross(Square square, List<Item> exceptList = null, int color = -1)
     {
         if (exceptList == null)
         {
@@ -1577,7 +1577,7 @@ public class LevelManager : MonoBehaviour
         item = GetSquare(x - 1, y, true).item;
         if (exceptList.IndexOf(item) <= -1)
         {
-            if (item.color == COLOR || COLOR == -1)
+            if (item.color == color || color == -1)
             {
                 result.Add(item);
             }
@@ -1585,7 +1585,7 @@ public class LevelManager : MonoBehaviour
         item = GetSquare(x + 1, y, true).item;
         if (exceptList.IndexOf(item) <= -1)
         {
-            if (item.color == COLOR || COLOR == -1)
+            if (item.color == color || color == -1)
             {
                 result.Add(item);
             }
@@ -1593,7 +1593,7 @@ public class LevelManager : MonoBehaviour
         item = GetSquare(x, y - 1, true).item;
         if (exceptList.IndexOf(item) <= -1)
         {
-            if (item.color == COLOR || COLOR == -1)
+            if (item.color == color || color == -1)
             {
                 result.Add(item);
             }
@@ -1601,7 +1601,7 @@ public class LevelManager : MonoBehaviour
         item = GetSquare(x, y + 1, true).item;
         if (exceptList.IndexOf(item) <= -1)
         {
-            if (item.color == COLOR || COLOR == -1)
+            if (item.color == color || color == -1)
             {
                 result.Add(item);
             }
